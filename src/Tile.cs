@@ -45,10 +45,13 @@ public class Tile : MonoBehaviour
         {
             if (isAPath)
             {
-                goUsing.gameObject.GetComponent<TargetPathfinding>().recalculationNeeded = true;
+                if (goUsing.gameObject.GetComponent<TargetPathfinding>())
+                    goUsing.gameObject.GetComponent<TargetPathfinding>().recalculationNeeded = true;
+                else if (goUsing.gameObject.GetComponent<NPCPathfinding>())
+                    goUsing.gameObject.GetComponent<NPCPathfinding>().recalculationNeeded = true;
             }
 
-            if (isWalkedPath)
+            if (isWalkedPath && goUsing.gameObject.GetComponent<TargetPathfinding>())
             {
                 foreach (Tile walkedPath in goUsing.gameObject.GetComponent<TargetPathfinding>().walkedPaths)
                 {
