@@ -127,8 +127,8 @@ public static class Scenes
 		player.gameObject.AddComponent<Animator>();
 		Box(player.gameObject, 0.8f, false);
 		GameCameraClass follow = player.gameObject.AddComponent<GameCameraClass>();
-		follow.screenLeft = Make<Transform>("ScreenLeft", -12, 0, 12).gameObject;
-		follow.screenRight = Make<Transform>("ScreenRight", 12, 0, -12).gameObject;
+		follow.screenLeft = Make<Transform>("ScreenLeft", -20, 0, 20).gameObject;
+		follow.screenRight = Make<Transform>("ScreenRight", 20, 0, -20).gameObject;
 
 		Obstacle crate = Make<Obstacle>("Crate", 0, 0, 1);
 		crate.tag = "MoveableObj";
