@@ -10,24 +10,13 @@ public class LevelTests
 	static string Text { get { return Play.Find<Text>("DialogText").text; } }
 	static string[][] Lines { get { return Object.FindObjectOfType<DialogPanelClass>().dialog; } }
 
-	static bool RunUntil(int frames, System.Func<bool> check)
-	{
-		for (int i = 0; i < frames; i++)
-		{
-			Engine.Step();
-			if (check())
-				return true;
-		}
-		return false;
-	}
-
 	[Fact]
 	public void TargetWalkingIntoTheZoneIsAbducted()
 	{
 		Play.Level();
 		GameObject target = GameObject.Find("Target");
 		target.GetComponent<TargetPathfinding>().targetLocation = new List<Vector2> { new Vector2(4, 0), new Vector2(-3, 3) };
-		Assert.True(RunUntil(200, () => GameManager.instance.victorious));
+		Assert.True(Play.RunUntil(200, () => GameManager.instance.victorious));
 		Assert.Equal(1, AudioManager.instance.abducted.plays);
 		Assert.False(target.transform.FindChild("FOV2D").gameObject.activeSelf);
 		GameObject effect = GameObject.Find("AbductionEffect(Clone)");
@@ -76,8 +65,8 @@ public class LevelTests
 		Assert.Equal(Lines[0][0], Text);
 		Play.Hold(1, KeyCode.W);
 		Assert.Equal(Lines[0][1], Text);
-		Assert.False(RunUntil(95, () => Text == Lines[0][2]));
-		Assert.True(RunUntil(10, () => Text == Lines[0][2]));
+		Assert.False(Play.RunUntil(95, () => Text == Lines[0][2]));
+		Assert.True(Play.RunUntil(10, () => Text == Lines[0][2]));
 		Assert.Equal(new Vector2(8, -10), GameManager.instance.introPos);
 		Play.Hold(1, KeyCode.E);
 		Play.Hold(1, KeyCode.E);
@@ -86,7 +75,7 @@ public class LevelTests
 		Play.Hold(1, KeyCode.E);
 		Assert.Equal(new Vector2(4, 6), GameManager.instance.introPos);
 		Assert.True(GameManager.instance.introduction);
-		Assert.True(RunUntil(55, () => !GameManager.instance.introduction));
+		Assert.True(Play.RunUntil(55, () => !GameManager.instance.introduction));
 		Assert.False(GameManager.instance.inDialog);
 		Assert.Equal("DialogPanelOut", Play.Find<Animator>("DialogPanel").state);
 	}
@@ -101,16 +90,16 @@ public class LevelTests
 		Assert.Equal(new Vector2(1, 6), GameManager.instance.introPos);
 		Play.Hold(1, KeyCode.E);
 		Play.Hold(1, KeyCode.E);
-		Assert.True(RunUntil(55, () => !GameManager.instance.introduction));
+		Assert.True(Play.RunUntil(55, () => !GameManager.instance.introduction));
 		Assert.Equal(Lines[1][2], Text);
 
 		Input.SetKey(KeyCode.S, true);
-		Assert.True(RunUntil(30, () => Text == Lines[1][3]));
+		Assert.True(Play.RunUntil(30, () => Text == Lines[1][3]));
 		Input.SetKey(KeyCode.S, false);
 		Animator panel = Play.Find<Animator>("DialogPanel");
 		Assert.Equal("DialogPanelIn", panel.state);
-		Assert.False(RunUntil(340, () => panel.state == "DialogPanelOut"));
-		Assert.True(RunUntil(20, () => panel.state == "DialogPanelOut"));
+		Assert.False(Play.RunUntil(340, () => panel.state == "DialogPanelOut"));
+		Assert.True(Play.RunUntil(20, () => panel.state == "DialogPanelOut"));
 	}
 
 	[Fact]
@@ -132,7 +121,7 @@ public class LevelTests
 			}
 			Play.Hold(1, KeyCode.E);
 			Assert.Equal(ends[i], GameManager.instance.introPos);
-			Assert.True(RunUntil(55, () => !GameManager.instance.introduction));
+			Assert.True(Play.RunUntil(55, () => !GameManager.instance.introduction));
 		}
 	}
 
@@ -158,10 +147,10 @@ public class LevelTests
 	public void IntroductionTakesTheRigToEachPlaceTheDialogNames()
 	{
 		Play.Load(4);
-		Assert.False(RunUntil(50, () => Rig.position != new Vector3(0, 0.5f, -1)));
-		Assert.True(RunUntil(400, () => Vector3.Distance(Rig.position, new Vector3(0, 0.5f, 0)) < 0.01f));
+		Assert.False(Play.RunUntil(50, () => Rig.position != new Vector3(0, 0.5f, -1)));
+		Assert.True(Play.RunUntil(400, () => Vector3.Distance(Rig.position, new Vector3(0, 0.5f, 0)) < 0.01f));
 		Play.Hold(1, KeyCode.E);
-		Assert.True(RunUntil(400, () => Vector3.Distance(Rig.position, new Vector3(2, 0.5f, 0)) < 0.01f));
+		Assert.True(Play.RunUntil(400, () => Vector3.Distance(Rig.position, new Vector3(2, 0.5f, 0)) < 0.01f));
 	}
 
 	[Fact]
@@ -184,7 +173,7 @@ public class LevelTests
 		player.position = new Vector3(x + 4, 0.5f, Rig.position.z);
 		Engine.Step();
 		Assert.Equal(x + 0.1f, Rig.position.x, 3);
-		Assert.True(RunUntil(60, () => Rig.position.x >= player.position.x));
+		Assert.True(Play.RunUntil(60, () => Rig.position.x >= player.position.x));
 	}
 
 	[Fact]

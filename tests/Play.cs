@@ -37,6 +37,18 @@ public static class Play
 		Engine.Step();
 	}
 
+	// Runs frames until the check holds; false when it never does
+	public static bool RunUntil(int frames, System.Func<bool> check)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			Engine.Step();
+			if (check())
+				return true;
+		}
+		return false;
+	}
+
 	public static T Find<T>(string name) where T : Component
 	{
 		return GameObject.Find(name).GetComponent<T>();

@@ -25,18 +25,6 @@ public class WalkerTests
 		return item;
 	}
 
-	// Runs frames until the check holds; false when it never does
-	static bool RunUntil(int frames, System.Func<bool> check)
-	{
-		for (int i = 0; i < frames; i++)
-		{
-			Engine.Step();
-			if (check())
-				return true;
-		}
-		return false;
-	}
-
 	[Fact]
 	public void TargetPlansMarksAndWalksEachLegOfItsLoop()
 	{
@@ -50,12 +38,12 @@ public class WalkerTests
 		Assert.Same(goal.materials[3], goal.renderer.sharedMaterial);
 		Assert.Equal(new List<Vector2> { new Vector2(-3, 3), new Vector2(3, 3) }, Target.targetLocation);
 
-		Assert.True(RunUntil(100, () => Target.transform.position == new Vector3(3, 0.5f, 3)));
+		Assert.True(Play.RunUntil(100, () => Target.transform.position == new Vector3(3, 0.5f, 3)));
 		Assert.Equal(Color.green, Play.TileAt(0, 3).renderer.material.color);
 		Assert.True(Play.TileAt(0, 3).isWalkedPath);
 		Assert.Equal(90f, Target.transform.eulerAngles.y, 3);
 		// The next leg goes back
-		Assert.True(RunUntil(300, () => Target.transform.position == new Vector3(-3, 0.5f, 3)));
+		Assert.True(Play.RunUntil(300, () => Target.transform.position == new Vector3(-3, 0.5f, 3)));
 		Assert.Empty(Engine.errors);
 	}
 
@@ -66,7 +54,7 @@ public class WalkerTests
 		Engine.Run(65);
 		GameObject.Find("Crate").transform.position = new Vector3(0, 0, 3);
 		bool crossed = false;
-		Assert.True(RunUntil(200, () =>
+		Assert.True(Play.RunUntil(200, () =>
 		{
 			crossed |= Target.transform.position == new Vector3(0, 0.5f, 3);
 			return Target.transform.position == new Vector3(3, 0.5f, 3);
@@ -93,8 +81,8 @@ public class WalkerTests
 		Play.Level();
 		NPCPathfinding guard = Walker<NPCPathfinding>("Patrol", -2, -1);
 		guard.targetLocation = new List<Vector2> { new Vector2(2, -1), new Vector2(-2, -1) };
-		Assert.False(RunUntil(75, () => guard.transform.position.x > -2));
-		Assert.True(RunUntil(20, () => guard.transform.position.x > -2));
+		Assert.False(Play.RunUntil(75, () => guard.transform.position.x > -2));
+		Assert.True(Play.RunUntil(20, () => guard.transform.position.x > -2));
 		Assert.Equal("Walk", guard.GetComponent<Animator>().state);
 		Assert.Equal(new Vector2(2, -1), guard.targetLocation[1]);
 
@@ -107,10 +95,10 @@ public class WalkerTests
 		Assert.Equal(Mathf.RoundToInt(stop.x), stop.x);
 		Assert.Equal(0f, guard.transform.eulerAngles.y, 1);
 		Assert.Equal(1, AudioManager.instance.humanAlert.plays);
-		Assert.False(RunUntil(95, () => !GameManager.instance.objThrown));
+		Assert.False(Play.RunUntil(95, () => !GameManager.instance.objThrown));
 		Assert.Equal(stop, guard.transform.position);
-		Assert.True(RunUntil(10, () => !GameManager.instance.objThrown));
-		Assert.True(RunUntil(100, () => guard.transform.position == new Vector3(2, 0.5f, -1)));
+		Assert.True(Play.RunUntil(10, () => !GameManager.instance.objThrown));
+		Assert.True(Play.RunUntil(100, () => guard.transform.position == new Vector3(2, 0.5f, -1)));
 	}
 
 	[Fact]
@@ -122,7 +110,7 @@ public class WalkerTests
 		Engine.Run(10);
 		GameManager.instance.objThrown = true;
 		guard.tempTarget = Item(1.6f, 0.4f);
-		Assert.True(RunUntil(250, () => guard.transform.position == new Vector3(1, 0.5f, 0)));
+		Assert.True(Play.RunUntil(250, () => guard.transform.position == new Vector3(1, 0.5f, 0)));
 	}
 
 	[Fact]
@@ -138,7 +126,7 @@ public class WalkerTests
 		Engine.Step();
 		Assert.True(blocked.containsObstacle);
 		Assert.DoesNotContain(blocked, Play.Field<List<Tile>>(guard, "generatedPaths"));
-		Assert.True(RunUntil(100, () => guard.transform.position == new Vector3(3, 0.5f, -1)));
+		Assert.True(Play.RunUntil(100, () => guard.transform.position == new Vector3(3, 0.5f, -1)));
 		Assert.Empty(Engine.errors);
 	}
 
@@ -152,7 +140,7 @@ public class WalkerTests
 		Engine.Step();
 		Assert.Equal(Mathf.Atan(3.7f / 1.7f) * Mathf.Rad2Deg, chaser.transform.eulerAngles.y, 2);
 		Assert.Equal(new Vector3(-2, 0.5f, -2), chaser.transform.position);
-		Assert.True(RunUntil(100, () => chaser.transform.position == new Vector3(1, 0.5f, -1)));
+		Assert.True(Play.RunUntil(100, () => chaser.transform.position == new Vector3(1, 0.5f, -1)));
 		Engine.Step();
 		Assert.Equal("Idle", chaser.GetComponent<Animator>().state);
 	}
@@ -217,8 +205,8 @@ public class WalkerTests
 
 		GameManager.instance.objThrown = true;
 		Item(3, 6);
-		Assert.False(RunUntil(140, () => !GameManager.instance.objThrown));
-		Assert.True(RunUntil(20, () => !GameManager.instance.objThrown));
+		Assert.False(Play.RunUntil(140, () => !GameManager.instance.objThrown));
+		Assert.True(Play.RunUntil(20, () => !GameManager.instance.objThrown));
 		Assert.InRange(still.FOV.transform.eulerAngles.y, 0.0f, 3.0f);
 		Turning turning = Play.Find<Turning>("Guard");
 		Assert.InRange(Quaternion.Dot(turning.FOV.transform.rotation, Quaternion.LookRotation(new Vector3(6, 0, 9))), 0.99f, 1f);
@@ -239,25 +227,25 @@ public class WalkerTests
 		npc.targetGO.transform.position = new Vector3(-2, 0.5f, 3);
 		npc.targetGO.AddComponent<BoxCollider>();
 
-		Assert.False(RunUntil(395, () => anim.state == "Walk"));
-		Assert.True(RunUntil(10, () => anim.state == "Walk"));
+		Assert.False(Play.RunUntil(395, () => anim.state == "Walk"));
+		Assert.True(Play.RunUntil(10, () => anim.state == "Walk"));
 		Engine.Step();
 		LineRenderer line = npc.GetComponent<LineRenderer>();
 		Assert.Equal(2, line.positionCount);
 		Assert.Equal(npc.targetPoint1, line.GetPosition(1));
-		Assert.True(RunUntil(60, () => npc.transform.position == npc.targetPoint1));
-		Assert.True(RunUntil(2, () => anim.state == "Idle"));
+		Assert.True(Play.RunUntil(60, () => npc.transform.position == npc.targetPoint1));
+		Assert.True(Play.RunUntil(2, () => anim.state == "Idle"));
 
 		GameManager.instance.introduction = false;
-		Assert.True(RunUntil(300, () => npc.transform.position == new Vector3(-2, 0.5f, 0)));
-		Assert.True(RunUntil(10, () => anim.state == "Idle"));
-		Assert.True(RunUntil(300, () => anim.state == "Walk"));
+		Assert.True(Play.RunUntil(300, () => npc.transform.position == new Vector3(-2, 0.5f, 0)));
+		Assert.True(Play.RunUntil(10, () => anim.state == "Idle"));
+		Assert.True(Play.RunUntil(300, () => anim.state == "Walk"));
 		npc.nextTargetToGo = 3;
 		npc.tempObjTarget = npc.targetGO.transform.position;
-		Assert.True(RunUntil(200, () => anim.state == "Idle"));
+		Assert.True(Play.RunUntil(200, () => anim.state == "Idle"));
 		GameObject cookie = npc.targetGO;
-		Assert.False(RunUntil(195, () => !cookie));
-		Assert.True(RunUntil(10, () => !cookie));
+		Assert.False(Play.RunUntil(195, () => !cookie));
+		Assert.True(Play.RunUntil(10, () => !cookie));
 	}
 
 	[Fact]
@@ -270,9 +258,9 @@ public class WalkerTests
 		ai.gameObject.AddComponent<NavMeshAgent>().speed = 20;
 		List<Vector3> visited = new List<Vector3>();
 		Vector3[] points = { new Vector3(8, 0.5f, 1), new Vector3(-6.5f, 0.5f, 16), new Vector3(0, 0.5f, -7), new Vector3(17, 0.5f, 1) };
-		Assert.True(RunUntil(500, () => ai.transform.position == points[0]));
+		Assert.True(Play.RunUntil(500, () => ai.transform.position == points[0]));
 		GameManager.instance.introduction = false;
-		Assert.True(RunUntil(2000, () =>
+		Assert.True(Play.RunUntil(2000, () =>
 		{
 			foreach (Vector3 p in points)
 				if (ai.transform.position == p && !visited.Contains(p))
@@ -298,7 +286,7 @@ public class WalkerTests
 			Assert.Equal(path[i], rock.transform.position);
 		}
 		Assert.True(GameManager.instance.allNPCAlert);
-		Assert.False(RunUntil(495, () => !rock));
-		Assert.True(RunUntil(10, () => !rock));
+		Assert.False(Play.RunUntil(495, () => !rock));
+		Assert.True(Play.RunUntil(10, () => !rock));
 	}
 }
