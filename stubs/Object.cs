@@ -35,7 +35,7 @@ namespace UnityEngine
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			GameObject copy = Engine.Clone(source, null, map);
 			foreach (KeyValuePair<object, object> pair in map)
-				if (pair.Value is Component)
+				if (pair.Value is Component && !(pair.Value is Transform))
 					Engine.CopyFields(pair.Key, pair.Value, map);
 			Engine.Awaken(copy);
 			return original is GameObject ? (Object)copy : (Object)map[original];
