@@ -10,8 +10,6 @@ namespace UnityEngine
 	{
 		public static float deltaTime = 0.02f;
 		public static float timeScale = 1f;
-		public static float time { get { return (float)Engine.now; } }
-		public static int frameCount { get { return Engine.frame; } }
 	}
 
 	public enum KeyCode
