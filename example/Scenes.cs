@@ -162,7 +162,7 @@ public static class Scenes
 		Engine.MakePrefab(zone.abductionPointEffectPrefab);
 		AbductionPointClass points = Make<AbductionPointClass>("AbductionPoints");
 		points.abductionPoints = new GameObject[] {
-			Make<Transform>("AbductionPoint1", 4, 0.5f, 0).gameObject, Make<Transform>("AbductionPoint2", 4, 0.5f, -3).gameObject };
+			Make<Transform>("AbductionPoint1", 4, 0.5f, 0).gameObject, Make<Transform>("AbductionPoint2", 3, 0.5f, 3).gameObject };
 		points.abductionPointActual = zone.gameObject;
 
 		Transform rig = Make<Transform>("CameraRig", 0, 0.5f, -1);

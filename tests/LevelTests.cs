@@ -49,7 +49,7 @@ public class LevelTests
 		Play.Level();
 		Transform zone = GameObject.Find("AbductionZone").transform;
 		Play.Hold(1, KeyCode.Q);
-		Assert.Equal(new Vector3(4, 0.5f, -3), zone.position);
+		Assert.Equal(new Vector3(3, 0.5f, 3), zone.position);
 		Play.Hold(1, KeyCode.JoystickButton5);
 		Assert.Equal(new Vector3(4, 0.5f, 0), zone.position);
 	}
