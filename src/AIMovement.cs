@@ -28,6 +28,13 @@ public class AIMovement : MonoBehaviour {
 		anim =  GameObject.Find("MFatNpc").GetComponent<Animator>();
 	}
 	
+	// The agent stops within its stopping distance and the height is pinned, so a point counts as
+	// reached on x and z
+	bool Reached(Vector3 point)
+	{
+		return Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(point.x, point.z)) <= navigate.stoppingDistance + 0.1f;
+	}
+	
 	// Update is called once per frame
 	void Update () {
 	
@@ -65,12 +72,12 @@ public class AIMovement : MonoBehaviour {
             }
 			
 			
-			if(transform.position == targetPointOrigin && nextTargetToGo == 4.0f)
+			if(Reached(targetPointOrigin) && nextTargetToGo == 4.0f)
 			{
 				GameManager.instance.getCaught = true;
 			}
 
-            if (transform.position == targetPoint1 && nextTargetToGo == 1.0f || transform.position == targetPoint2 && nextTargetToGo == 2.0f || transform.position == targetPoint3 && nextTargetToGo == 3.0f)
+            if (Reached(targetPoint1) && nextTargetToGo == 1.0f || Reached(targetPoint2) && nextTargetToGo == 2.0f || Reached(targetPoint3) && nextTargetToGo == 3.0f)
 			{
 				startMoving = false;
 			}

@@ -86,8 +86,8 @@ public class ChaserClass : MonoBehaviour
 
                 // Follows comeFromTile links back until the next link is the start tile, which is
                 // left out: for S→A→B→T the list becomes [T, B, A], so the first step is the last
-                // element.
-                while (calculatedTiles[calculatedTiles.Count - 1].comeFromTile != actualStarting)
+                // element; a goal on the start tile gives [S].
+                while (calculatedTiles[calculatedTiles.Count - 1] != actualStarting && calculatedTiles[calculatedTiles.Count - 1].comeFromTile != actualStarting)
                 {
                     calculatedTiles.Add(calculatedTiles[calculatedTiles.Count - 1].comeFromTile);
                 }
@@ -199,7 +199,7 @@ public class ChaserClass : MonoBehaviour
     void StartMoving()
     {
 
-        if (generatedPaths.Count > 0)
+        if (generatedPaths != null && generatedPaths.Count > 0)
         {
             // The list's last element is the next tile to step onto.
             Vector3 target = new Vector3(generatedPaths[generatedPaths.Count - 1].currentPos.x, transform.position.y, generatedPaths[generatedPaths.Count - 1].currentPos.y);

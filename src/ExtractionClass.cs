@@ -31,7 +31,7 @@ public class ExtractionClass : MonoBehaviour {
         if (target != null)
         {
             step += 5f * Time.deltaTime;
-            collider.enabled = false;
+            GetComponent<Collider>().enabled = false;
             target.transform.position = Vector3.MoveTowards(transform.position, new Vector3(transform.position.x, 100f, transform.position.z), step);
         }
 

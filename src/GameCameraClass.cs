@@ -133,7 +133,7 @@ public class GameCameraClass : MonoBehaviour {
 	void Update ()
     {
 
-			if(cameraGO.camera.orthographicSize >= 2 && cameraGO.camera.orthographicSize <= 7)
+			if(cameraGO.GetComponent<Camera>().orthographicSize >= 2 && cameraGO.GetComponent<Camera>().orthographicSize <= 7)
 			{
 			if(Input.GetAxis("Triggers2") != 0)
 			{
@@ -148,18 +148,18 @@ public class GameCameraClass : MonoBehaviour {
 				tempFloat = 0.0f;
 			}
 			
-			cameraGO.camera.orthographicSize -= tempFloat;
+			cameraGO.GetComponent<Camera>().orthographicSize -= tempFloat;
 			
 			}
 		
-			if(cameraGO.camera.orthographicSize < 2)
+			if(cameraGO.GetComponent<Camera>().orthographicSize < 2)
 			{
-			cameraGO.camera.orthographicSize = 2;
+			cameraGO.GetComponent<Camera>().orthographicSize = 2;
 			}
 			
-			if(cameraGO.camera.orthographicSize > 7)
+			if(cameraGO.GetComponent<Camera>().orthographicSize > 7)
 			{
-			cameraGO.camera.orthographicSize = 7;
+			cameraGO.GetComponent<Camera>().orthographicSize = 7;
 			}
 			
 			if(GameManager.instance.introduction)

@@ -53,6 +53,8 @@ public class Indicator : MonoBehaviour
 		{
 			//invert screenpos if it is negative
 			screenpos = -screenpos;	
+			x = screenpos.x;
+			y = screenpos.y;
 		}		
 		//if sprite is outside screen, move sprite back inside screen with a small edge
 		if(screenpos.x > Screen.width) 

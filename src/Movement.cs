@@ -24,6 +24,8 @@ public class Movement : MonoBehaviour {
 	
 	private float rotation;
 	public bool joystickMode;
+	//JoystickButton0 as the last physics step saw it
+	private bool pushHeld;
 
 	public int speed = 1;
 	
@@ -152,7 +154,7 @@ public class Movement : MonoBehaviour {
 		movingMode = false;		
 		moving = false;
 		
-		rigidbody.velocity = Vector3.zero;
+		GetComponent<Rigidbody>().velocity = Vector3.zero;
 		
 		destination = nullDestination;
 	}
@@ -196,7 +198,7 @@ public class Movement : MonoBehaviour {
 	
 	void FixedUpdate () {
 		
-		rigidbody.velocity = Vector3.zero;
+		GetComponent<Rigidbody>().velocity = Vector3.zero;
 		
 		if (!GameManager.instance.isPaused && !GameManager.instance.victorious
 		    && !GameManager.instance.introduction && !GameManager.instance.getCaught && 
@@ -273,12 +275,12 @@ public class Movement : MonoBehaviour {
 						if (GameManager.instance.itemToMove.transform.position.x > transform.position.x
 						    || !(Mathf.Abs(GameManager.instance.itemToMove.transform.position.z - transform.position.z) < 0.50f))
 						{
+							SnapObject();
+							
 							moving = true;
 							movingMode = false;
 							
-							rigidbody.velocity = transform.forward * straight;
-							
-							SnapObject();
+							GetComponent<Rigidbody>().velocity = transform.forward * straight;
 						}
 					}
 					
@@ -349,12 +351,12 @@ public class Movement : MonoBehaviour {
 						if (GameManager.instance.itemToMove.transform.position.x < transform.position.x
 						    || !(Mathf.Abs(GameManager.instance.itemToMove.transform.position.z - transform.position.z) < 0.50f))
 						{
+							SnapObject();
+							
 							moving = true;
 							movingMode = false;
 							
-							rigidbody.velocity = transform.forward * straight;
-							
-							SnapObject();
+							GetComponent<Rigidbody>().velocity = transform.forward * straight;
 						}
 					}
 					
@@ -425,12 +427,12 @@ public class Movement : MonoBehaviour {
 						if (GameManager.instance.itemToMove.transform.position.z < transform.position.z
 						    || !(Mathf.Abs(GameManager.instance.itemToMove.transform.position.x - transform.position.x) < 0.50f))
 						{
+							SnapObject();
+							
 							moving = true;
 							movingMode = false;
 							
-							rigidbody.velocity = transform.forward * straight;
-							
-							SnapObject();
+							GetComponent<Rigidbody>().velocity = transform.forward * straight;
 						}
 					}
 					
@@ -501,12 +503,12 @@ public class Movement : MonoBehaviour {
 						if (GameManager.instance.itemToMove.transform.position.z > transform.position.z
 						    || !(Mathf.Abs(GameManager.instance.itemToMove.transform.position.x - transform.position.x) < 0.50f))
 						{
+							SnapObject();
+							
 							moving = true;
 							movingMode = false;
 							
-							rigidbody.velocity = transform.forward * straight;
-							
-							SnapObject();
+							GetComponent<Rigidbody>().velocity = transform.forward * straight;
 						}
 					}
 				}
@@ -800,7 +802,7 @@ public class Movement : MonoBehaviour {
 					moving = true;
 					movingMode = false;
 					transform.localRotation = Quaternion.Euler(0,45,0);
-					rigidbody.velocity = transform.forward * straight;
+					GetComponent<Rigidbody>().velocity = transform.forward * straight;
 				}
 				
 				else if (Input.GetKey(W) && Input.GetKey(A))
@@ -808,7 +810,7 @@ public class Movement : MonoBehaviour {
 					moving = true;
 					movingMode = false;
 					transform.localRotation = Quaternion.Euler(0,135,0);
-					rigidbody.velocity = transform.forward * straight;
+					GetComponent<Rigidbody>().velocity = transform.forward * straight;
 				}
 				
 				else if (Input.GetKey(D) && Input.GetKey(S))
@@ -816,7 +818,7 @@ public class Movement : MonoBehaviour {
 					moving = true;
 					movingMode = false;
 					transform.localRotation = Quaternion.Euler(0,315,0);
-					rigidbody.velocity = transform.forward * straight;
+					GetComponent<Rigidbody>().velocity = transform.forward * straight;
 				}
 				
 				else if (Input.GetKey(W) && Input.GetKey(D))
@@ -824,7 +826,7 @@ public class Movement : MonoBehaviour {
 					moving = true;
 					movingMode = false;
 					transform.localRotation = Quaternion.Euler(0,225,0);
-					rigidbody.velocity = transform.forward * straight;
+					GetComponent<Rigidbody>().velocity = transform.forward * straight;
 				}
 				
 				else if (Input.GetKey(S))
@@ -832,7 +834,7 @@ public class Movement : MonoBehaviour {
 					moving = true;
 					movingMode = false;
 					transform.localRotation = Quaternion.Euler(0,0,0);
-					rigidbody.velocity = transform.forward * straight;
+					GetComponent<Rigidbody>().velocity = transform.forward * straight;
 				}
 				
 				else if (Input.GetKey(A))
@@ -840,7 +842,7 @@ public class Movement : MonoBehaviour {
 					moving = true;
 					movingMode = false;
 					transform.localRotation = Quaternion.Euler(0,90,0);
-					rigidbody.velocity = transform.forward * straight;
+					GetComponent<Rigidbody>().velocity = transform.forward * straight;
 				}
 				
 				else if (Input.GetKey(W))
@@ -848,7 +850,7 @@ public class Movement : MonoBehaviour {
 					moving = true;
 					movingMode = false;
 					transform.localRotation = Quaternion.Euler(0,180,0);
-					rigidbody.velocity = transform.forward * straight;
+					GetComponent<Rigidbody>().velocity = transform.forward * straight;
 				}
 				
 				else if (Input.GetKey(D))
@@ -856,14 +858,14 @@ public class Movement : MonoBehaviour {
 					moving = true;
 					movingMode = false;
 					transform.localRotation = Quaternion.Euler(0,270,0);
-					rigidbody.velocity = transform.forward * straight;
+					GetComponent<Rigidbody>().velocity = transform.forward * straight;
 				}
 				
 				else
 				{
 					moving = false;
 					movingMode = false;
-					rigidbody.velocity = Vector3.zero;
+					GetComponent<Rigidbody>().velocity = Vector3.zero;
 				}
 			}
 			}
@@ -876,6 +878,7 @@ public class Movement : MonoBehaviour {
 					if (Input.GetAxis ("Horizontal") != 0 || Input.GetAxis("Vertical") != 0)
 					{
 						moving = true;
+						movingMode = false;
 
 						if (Input.GetAxis("Vertical") > 0.0f && Input.GetAxis("Horizontal") > 0.0f)
 						{
@@ -918,7 +921,7 @@ public class Movement : MonoBehaviour {
 						}
 				
 						transform.localRotation = Quaternion.Euler(0, rotation, 0);
-						rigidbody.velocity = transform.forward * straight;
+						GetComponent<Rigidbody>().velocity = transform.forward * straight;
 					}
 				}
 
@@ -989,10 +992,10 @@ public class Movement : MonoBehaviour {
 								if (GameManager.instance.itemToMove.transform.position.z < transform.position.z
 								    || !(Mathf.Abs(GameManager.instance.itemToMove.transform.position.x - transform.position.x) < 0.50f))
 								{
+									SnapObject();
 									moving = true;
 									movingMode = false;									
-									rigidbody.velocity = transform.forward * straight;
-									SnapObject();
+									GetComponent<Rigidbody>().velocity = transform.forward * straight;
 								}
 							}
 							
@@ -1114,10 +1117,10 @@ public class Movement : MonoBehaviour {
 								if (GameManager.instance.itemToMove.transform.position.x > transform.position.x
 								    || !(Mathf.Abs(GameManager.instance.itemToMove.transform.position.z - transform.position.z) < 0.50f))
 								{
+									SnapObject();
 									moving = true;
 									movingMode = false;									
-									rigidbody.velocity = transform.forward * straight;									
-									SnapObject();
+									GetComponent<Rigidbody>().velocity = transform.forward * straight;									
 								}
 							}
 							
@@ -1239,10 +1242,10 @@ public class Movement : MonoBehaviour {
 								if (GameManager.instance.itemToMove.transform.position.z > transform.position.z
 								    || !(Mathf.Abs(GameManager.instance.itemToMove.transform.position.x - transform.position.x) < 0.50f))
 								{
+									SnapObject();
 									moving = true;
 									movingMode = false;									
-									rigidbody.velocity = transform.forward * straight;									
-									SnapObject();
+									GetComponent<Rigidbody>().velocity = transform.forward * straight;									
 								}
 							}
 							
@@ -1364,10 +1367,10 @@ public class Movement : MonoBehaviour {
 								if (GameManager.instance.itemToMove.transform.position.x < transform.position.x
 								    || !(Mathf.Abs(GameManager.instance.itemToMove.transform.position.z - transform.position.z) < 0.50f))
 								{
+									SnapObject();
 									moving = true;
 									movingMode = false;									
-									rigidbody.velocity = transform.forward * straight;									
-									SnapObject();
+									GetComponent<Rigidbody>().velocity = transform.forward * straight;									
 								}
 							}
 							
@@ -1435,10 +1438,12 @@ public class Movement : MonoBehaviour {
 					}
 				}
 				
-				if (Input.GetKeyUp(KeyCode.JoystickButton0))
+				//a frame may run no physics step, so the release is seen at the next one
+				if (pushHeld && !Input.GetKey(KeyCode.JoystickButton0))
 				{
 					SnapObject();
 				}
+				pushHeld = Input.GetKey(KeyCode.JoystickButton0);
 		
 				if (Input.GetAxis("Vertical") == 0.0f && Input.GetAxis("Horizontal") == 0.0f)
 				{
@@ -1454,7 +1459,7 @@ public class Movement : MonoBehaviour {
 		}
 		else if (!moving)
 		{
-			rigidbody.velocity = Vector3.zero;
+			GetComponent<Rigidbody>().velocity = Vector3.zero;
 			
 			anim.Play("Idle");
 			anim.speed = 1;
@@ -1474,7 +1479,7 @@ public class Movement : MonoBehaviour {
 		
 		else
 		{
-			rigidbody.velocity = Vector3.zero;
+			GetComponent<Rigidbody>().velocity = Vector3.zero;
 			anim.Play("Idle");
 			anim.speed = 1;
 		}

@@ -33,7 +33,7 @@ public class NPCMovement : MonoBehaviour {
 	
 		void OnCollisionEnter(Collision collidedGO)
 	{
-			if(collidedGO.gameObject == targetGO.gameObject)
+			if(collidedGO.gameObject == targetGO)
 			{
 			startMoving = false;
 			Invoke("startDestroyingObject", 4.0f);
@@ -43,6 +43,13 @@ public class NPCMovement : MonoBehaviour {
 	 void startDestroyingObject()
 	{
 	Destroy(targetGO.gameObject);
+	}
+	
+	// The agent stops within its stopping distance and the height is pinned, so a point counts as
+	// reached on x and z
+	bool Reached(Vector3 point)
+	{
+		return Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(point.x, point.z)) <= navigate.stoppingDistance + 0.1f;
 	}
 	
 	// Update is called once per frame
@@ -59,7 +66,7 @@ public class NPCMovement : MonoBehaviour {
 				navigate.SetDestination(targetPoint1);
 			}
 			
-			if(transform.position == targetPoint1 && nextTargetToGo == 1.0f)
+			if(Reached(targetPoint1) && nextTargetToGo == 1.0f)
 			{
 				startMoving = false;
 			}
@@ -68,7 +75,7 @@ public class NPCMovement : MonoBehaviour {
 				navigate.SetDestination(originalPoint);
 			}
 			
-			if(transform.position == originalPoint && nextTargetToGo == 0.0f)
+			if(Reached(originalPoint) && nextTargetToGo == 0.0f)
 			{
 				startMoving = false;
 			}

@@ -99,8 +99,8 @@ public class NPCPathfinding : MonoBehaviour
                 calculatedTiles.Add(startTile);
 
                 // For a route S→A→B→T this yields [T, B, A]: the start is left out and StartMoving
-                // consumes from the end.
-                while (calculatedTiles[calculatedTiles.Count - 1].comeFromTile != actualStarting)
+                // consumes from the end; a goal on the start tile gives [S].
+                while (calculatedTiles[calculatedTiles.Count - 1] != actualStarting && calculatedTiles[calculatedTiles.Count - 1].comeFromTile != actualStarting)
                 {
                     calculatedTiles.Add(calculatedTiles[calculatedTiles.Count - 1].comeFromTile);
                 }
@@ -214,7 +214,7 @@ public class NPCPathfinding : MonoBehaviour
         // empty-route branch switches it to Idle.
         anim.Play("Walk");
         anim.speed = 2 * speed;
-        if (generatedPaths.Count > 0)
+        if (generatedPaths != null && generatedPaths.Count > 0)
         {
             Vector3 target = new Vector3(generatedPaths[generatedPaths.Count - 1].currentPos.x, transform.position.y, generatedPaths[generatedPaths.Count - 1].currentPos.y);
             Vector3 temp = transform.position;

@@ -24,7 +24,7 @@ public class Obstacle : MonoBehaviour
                                     
     void OnCollisionExit(Collision col)
     {
-        if (col.gameObject.name == "Floor")
+        if (col.gameObject.tag == "Tiles")
         {
             onWhichTile.Remove(col.gameObject);
         }
@@ -34,12 +34,12 @@ public class Obstacle : MonoBehaviour
     {
         if (selected)
         {
-            transform.renderer.material = itemMaterial[1];
+            transform.GetComponent<Renderer>().material = itemMaterial[1];
             AudioManager.instance.Push();
         }
         else
         {
-            transform.renderer.material = itemMaterial[0];
+            transform.GetComponent<Renderer>().material = itemMaterial[0];
         }
 
         if (GameManager.instance.itemToMove == gameObject)

@@ -58,7 +58,8 @@ public class OptionsMenuClass : MonoBehaviour
 			GlobalManager.instance.controlType = 2;
 			ctrBToggle.isOn = false;
 		}
-		GlobalManager.instance.controlType = 1;
+		// The control type follows the toggle that is left on
+		GlobalManager.instance.controlType = ctrAToggle.isOn ? 1 : 2;
 	}
 	//Change to control method B : 1) A - forwards, Left/Right turns, Left: rock, Right: throw, Space: eat/shift
 		// E: Continue, Q: toggle abduction zone
@@ -75,6 +76,6 @@ public class OptionsMenuClass : MonoBehaviour
 			GlobalManager.instance.controlType = 1;
 			ctrAToggle.isOn = false;
 		}
-		GlobalManager.instance.controlType = 2;
+		GlobalManager.instance.controlType = ctrBToggle.isOn ? 2 : 1;
 	}
 }

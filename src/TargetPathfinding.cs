@@ -98,8 +98,8 @@ public class TargetPathfinding : MonoBehaviour {
                 finishedPath.Add(firstT);
                 // Follows comeFromTile links back from the target and stops before the start tile,
                 // so the list runs target-first and excludes the tile the character stands on;
-                // e.g. route S→A→B→T gives [T, B, A].
-                while(finishedPath[finishedPath.Count - 1].comeFromTile != initialT) {
+                // e.g. route S→A→B→T gives [T, B, A], and a target on the start tile gives [S].
+                while(finishedPath[finishedPath.Count - 1] != initialT && finishedPath[finishedPath.Count - 1].comeFromTile != initialT) {
                     finishedPath.Add(finishedPath[finishedPath.Count - 1].comeFromTile);
                 }
                 break;
@@ -154,13 +154,13 @@ public class TargetPathfinding : MonoBehaviour {
         resetAllTiles();
         // Earlier colours are not cleared here, so several planned legs can show yellow at once.
         foreach(Tile f in finishedPath) {
-            f.renderer.material.color = Color.yellow;
+            f.GetComponent<Renderer>().material.color = Color.yellow;
             f.isAPath = true;
             f.goUsing = this.gameObject;
         }
         // finishedPath[0] is the target tile, so each leg's destination gets a distinct material
         // instead of plain yellow.
-        finishedPath[0].renderer.material = finishedPath[0].materials[3];
+        finishedPath[0].GetComponent<Renderer>().material = finishedPath[0].materials[3];
         return finishedPath;
     }
 
@@ -193,7 +193,7 @@ public class TargetPathfinding : MonoBehaviour {
         while (openPaths.Count != 0) {
             if (firstT.currentPos == target) {
                 finishedPath.Add(firstT);
-                while (finishedPath[finishedPath.Count - 1].comeFromTile != initialT) {
+                while (finishedPath[finishedPath.Count - 1] != initialT && finishedPath[finishedPath.Count - 1].comeFromTile != initialT) {
                     finishedPath.Add(finishedPath[finishedPath.Count - 1].comeFromTile);
                 }
                 break;
@@ -238,11 +238,11 @@ public class TargetPathfinding : MonoBehaviour {
         canMove = true;
         resetAllTiles();
         foreach (Tile f in finishedPath) {
-            f.renderer.material.color = Color.yellow;
+            f.GetComponent<Renderer>().material.color = Color.yellow;
             f.isAPath = true;
             f.goUsing = this.gameObject;
         }
-        finishedPath[0].renderer.material = finishedPath[0].materials[3];
+        finishedPath[0].GetComponent<Renderer>().material = finishedPath[0].materials[3];
         return finishedPath;
     }
 
@@ -314,7 +314,7 @@ public class TargetPathfinding : MonoBehaviour {
                     walkedPaths.Add(generatedPaths[generatedPaths.Count - 1]);
                 }
                 generatedPaths[generatedPaths.Count - 1].isWalkedPath = true;
-                generatedPaths[generatedPaths.Count - 1].renderer.material.color = Color.green;
+                generatedPaths[generatedPaths.Count - 1].GetComponent<Renderer>().material.color = Color.green;
                 generatedPaths[generatedPaths.Count - 1].isAPath = false;
                 // Removing the reached tile makes the new last element the next step; isDistracted
                 // below is cleared on every tile reached, not only on the last one.
@@ -366,14 +366,17 @@ public class TargetPathfinding : MonoBehaviour {
                             transform.position = new Vector3(generatedPaths[generatedPaths.Count - 1].currentPos.x, transform.position.y, generatedPaths[generatedPaths.Count - 1].currentPos.y);
                         }
                         foreach (Tile t in FloorManager.instance.allTiles) {
-                            t.renderer.material.color = Color.white;
+                            t.GetComponent<Renderer>().material.color = Color.white;
                             t.isAPath = false;
                             t.goUsing = null;
                             t.isWalkedPath = false;
                         }
                         // generatedPaths[0] is the current leg's destination, so this reroute
-                        // keeps the same goal from the new position.
-                        generatedPaths = GeneratePath(generatedPaths[0].currentPos);
+                        // keeps the same goal from the new position; with no steps left only the
+                        // loop is redrawn.
+                        if (generatedPaths.Count > 0) {
+                            generatedPaths = GeneratePath(generatedPaths[0].currentPos);
+                        }
                         GenerateAllPaths();
                         // With canMove still true, a timer of 0 pauses movement for ten frames
                         // before stepping resumes.
@@ -383,9 +386,11 @@ public class TargetPathfinding : MonoBehaviour {
                     else if (tempTarget) {
                         // Distraction reroute heads for the item's world x and z; the loop legs
                         // are still redrawn afterwards.
-                        transform.position = new Vector3(generatedPaths[generatedPaths.Count - 1].currentPos.x, transform.position.y, generatedPaths[generatedPaths.Count - 1].currentPos.y);
+                        if (generatedPaths.Count > 0) {
+                            transform.position = new Vector3(generatedPaths[generatedPaths.Count - 1].currentPos.x, transform.position.y, generatedPaths[generatedPaths.Count - 1].currentPos.y);
+                        }
                         foreach (Tile t in FloorManager.instance.allTiles) {
-                            t.renderer.material.color = Color.white;
+                            t.GetComponent<Renderer>().material.color = Color.white;
                             t.isAPath = false;
                             t.goUsing = null;
                             t.isWalkedPath = false;
@@ -399,7 +404,7 @@ public class TargetPathfinding : MonoBehaviour {
                 else {
                     //If there has been walked paths before, it will try to regenerate the generatedpaths backwards
                     foreach (Tile t in FloorManager.instance.allTiles) {
-                        t.renderer.material.color = Color.white;
+                        t.GetComponent<Renderer>().material.color = Color.white;
                         t.isAPath = false;
                         t.goUsing = null;
                         t.isWalkedPath = false;

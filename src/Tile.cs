@@ -18,7 +18,7 @@ public class Tile : MonoBehaviour
     {
         if (materials.Length > 0)
         {
-            renderer.material = materials[0];
+            GetComponent<Renderer>().material = materials[0];
         }
 
         comeFromTile = FloorManager.instance.allTiles[0];
@@ -55,7 +55,7 @@ public class Tile : MonoBehaviour
             {
                 foreach (Tile walkedPath in goUsing.gameObject.GetComponent<TargetPathfinding>().walkedPaths)
                 {
-                    walkedPath.renderer.material = walkedPath.materials[0];
+                    walkedPath.GetComponent<Renderer>().material = walkedPath.materials[0];
                     walkedPath.isAPath = false;
                     walkedPath.goUsing = null;
                     walkedPath.isWalkedPath = false;

@@ -41,6 +41,8 @@ public class Turning : MonoBehaviour {
 			
 			if(!GameManager.instance.objThrown)
 			{
+				//another guard may have ended the last throw, so each throw counts from 0
+				tempTimer = 0.0f;
 				anim.speed = 0.3f;
 				
 				if(turnLeft){
@@ -145,6 +147,7 @@ public class Turning : MonoBehaviour {
 			
 			if(!GameManager.instance.objThrown)
 			{
+				tempTimer = 0.0f;
 				FOV.transform.localEulerAngles = new Vector3(0, 0, 0);
 			}else{
 			

@@ -261,6 +261,7 @@ namespace UnityEngine
 	public class NavMeshAgent : MonoBehaviour
 	{
 		public float speed = 3.5f;
+		public float stoppingDistance;
 		[NonSerialized] bool hasDestination;
 		[NonSerialized] Vector3 destination;
 
@@ -280,8 +281,11 @@ namespace UnityEngine
 		{
 			if (!hasDestination)
 				return;
-			transform.position = Vector3.MoveTowards(transform.position, destination, speed * Time.deltaTime);
-			hasDestination = transform.position != destination;
+			// Stops once within stoppingDistance of the destination
+			float step = Mathf.Min(speed * Time.deltaTime, Vector3.Distance(transform.position, destination) - stoppingDistance);
+			if (step > 0)
+				transform.position = Vector3.MoveTowards(transform.position, destination, step);
+			hasDestination = Vector3.Distance(transform.position, destination) > stoppingDistance;
 		}
 	}
 }

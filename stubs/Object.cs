@@ -92,8 +92,6 @@ namespace UnityEngine
 				Engine.Awaken(this);
 		}
 
-		public Camera camera { get { return GetComponent<Camera>(); } }
-
 		public T AddComponent<T>() where T : Component, new()
 		{
 			if (typeof(T) == typeof(Transform))
@@ -163,12 +161,6 @@ namespace UnityEngine
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 
 		public T GetComponent<T>() where T : class { return owner.GetComponent<T>(); }
-
-		// The old shortcuts that the scripts use
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 	}
 
 	public class Behaviour : Component

@@ -107,7 +107,7 @@ public class GridTests
 		Engine.Run(16);
 		Assert.Same(Crate, GameManager.instance.itemToMove);
 		Assert.True(GameManager.instance.firstPush);
-		Assert.Same(crate.itemMaterial[1], crate.renderer.sharedMaterial);
+		Assert.Same(crate.itemMaterial[1], crate.GetComponent<Renderer>().sharedMaterial);
 		Assert.Equal("Push", Player.GetComponent<Animator>().state);
 		Assert.Equal(1, push.plays);
 		Engine.Run(6);
@@ -129,11 +129,14 @@ public class GridTests
 		Assert.Equal(new Vector3(0, 0, 1), Crate.transform.position);
 		Assert.Equal(playerZ - 1, Player.position.z, 1);
 
-		// Walking off sideways lets go of the crate
+		// Walking off sideways lets go of the crate, moving from the first frame
+		float playerX = Player.position.x;
+		Play.Hold(1, KeyCode.D);
+		Assert.True(Player.position.x < playerX);
 		Play.Hold(20, KeyCode.D);
 		Assert.Null(GameManager.instance.itemToMove);
 		Engine.Step();
-		Assert.Same(crate.itemMaterial[0], crate.renderer.sharedMaterial);
+		Assert.Same(crate.itemMaterial[0], crate.GetComponent<Renderer>().sharedMaterial);
 	}
 
 	[Fact]

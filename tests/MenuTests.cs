@@ -143,6 +143,15 @@ public class MenuTests
 		options.ControlASelect();
 		Assert.Equal(1, GlobalManager.instance.controlType);
 		Assert.False(options.ctrBToggle.isOn);
+		// Turning one off turns the other on, and the type follows it
+		options.ctrAToggle.isOn = false;
+		options.ControlASelect();
+		Assert.True(options.ctrBToggle.isOn);
+		Assert.Equal(2, GlobalManager.instance.controlType);
+		options.ctrBToggle.isOn = false;
+		options.ControlBSelect();
+		Assert.True(options.ctrAToggle.isOn);
+		Assert.Equal(1, GlobalManager.instance.controlType);
 	}
 
 	[Fact]

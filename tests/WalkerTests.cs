@@ -34,12 +34,12 @@ public class WalkerTests
 		Engine.Step();
 		Tile goal = Play.TileAt(3, 3);
 		Assert.True(Play.TileAt(0, 3).isAPath);
-		Assert.Equal(Color.yellow, Play.TileAt(0, 3).renderer.material.color);
-		Assert.Same(goal.materials[3], goal.renderer.sharedMaterial);
+		Assert.Equal(Color.yellow, Play.TileAt(0, 3).GetComponent<Renderer>().material.color);
+		Assert.Same(goal.materials[3], goal.GetComponent<Renderer>().sharedMaterial);
 		Assert.Equal(new List<Vector2> { new Vector2(-3, 3), new Vector2(3, 3) }, Target.targetLocation);
 
 		Assert.True(Play.RunUntil(100, () => Target.transform.position == new Vector3(3, 0.5f, 3)));
-		Assert.Equal(Color.green, Play.TileAt(0, 3).renderer.material.color);
+		Assert.Equal(Color.green, Play.TileAt(0, 3).GetComponent<Renderer>().material.color);
 		Assert.True(Play.TileAt(0, 3).isWalkedPath);
 		Assert.Equal(90f, Target.transform.eulerAngles.y, 3);
 		// The next leg goes back
@@ -73,6 +73,26 @@ public class WalkerTests
 		Assert.True(GameManager.instance.getCaught);
 		Engine.Step();
 		Assert.Equal("Idle", Target.GetComponent<Animator>().state);
+	}
+
+	[Fact]
+	public void TargetWithOneWaypointPlansLegsEndingWhereItStandsAndReplansWithNoStepsLeft()
+	{
+		Play.Level();
+		Target.targetLocation = new List<Vector2> { new Vector2(3, 3) };
+		System.Func<List<Tile>> steps = () => Play.Field<List<Tile>>(Target, "generatedPaths");
+		Assert.True(Play.RunUntil(200, () => Target.transform.position == new Vector3(3, 0.5f, 3) && steps().Count == 0));
+		// No steps left while still moving: a re-plan only redraws the loop
+		Target.recalculationNeeded = true;
+		Engine.Step();
+		Assert.True(Play.TileAt(3, 3).isAPath);
+		// The next leg starts and ends on the waypoint
+		Assert.True(Play.RunUntil(100, () => steps().Count == 1));
+		Assert.True(Play.RunUntil(20, () => steps().Count == 0));
+		Target.tempTarget = Item(3, 1);
+		Target.recalculationNeeded = true;
+		Assert.True(Play.RunUntil(100, () => Target.transform.position == new Vector3(3, 0.5f, 1)));
+		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
@@ -145,6 +165,29 @@ public class WalkerTests
 		Assert.Equal("Idle", chaser.GetComponent<Animator>().state);
 	}
 
+	[Fact]
+	public void WalkersSentToTheirOwnTileStayAndNoWayLeavesTheChaserIdle()
+	{
+		Play.Level();
+		NPCPathfinding guard = Walker<NPCPathfinding>("Patrol", -2, -1);
+		guard.targetLocation = new List<Vector2> { new Vector2(-2, -1) };
+		ChaserClass chaser = Walker<ChaserClass>("Chaser", -2, -2);
+		Engine.Step();
+		chaser.tempTarget = Item(-1.6f, -1.6f);
+		Engine.Run(100);
+		Assert.Equal(new Vector3(-2, 0.5f, -1), guard.transform.position);
+		Assert.Equal(new Vector3(-2, 0.5f, -2), chaser.transform.position);
+		Assert.Empty(Engine.errors);
+
+		ChaserClass lost = Walker<ChaserClass>("Lost", 3, -3);
+		Engine.Step();
+		lost.tempTarget = Item(20, 20);
+		Engine.Run(5);
+		Assert.True(GameManager.instance.getCaught);
+		Assert.Equal("Idle", lost.GetComponent<Animator>().state);
+		Assert.Empty(Engine.errors);
+	}
+
 	static void Sweep(Turning guard, int frames, out float low, out float high, HashSet<string> played)
 	{
 		low = 360;
@@ -210,6 +253,9 @@ public class WalkerTests
 		Assert.InRange(still.FOV.transform.eulerAngles.y, 0.0f, 3.0f);
 		Turning turning = Play.Find<Turning>("Guard");
 		Assert.InRange(Quaternion.Dot(turning.FOV.transform.rotation, Quaternion.LookRotation(new Vector3(6, 0, 9))), 0.99f, 1f);
+		// The next throw holds as long, whichever guard ended the last one
+		GameManager.instance.objThrown = true;
+		Assert.False(Play.RunUntil(140, () => !GameManager.instance.objThrown));
 	}
 
 	[Fact]
@@ -268,6 +314,31 @@ public class WalkerTests
 			return GameManager.instance.getCaught;
 		}));
 		Assert.Equal(points, visited.ToArray());
+	}
+
+	[Fact]
+	public void NavMeshNpcsArriveWithinTheirAgentsStoppingDistance()
+	{
+		Play.Level();
+		GameManager.instance.introduction = true;
+		Animator anim = new GameObject("MaleNpc").AddComponent<Animator>();
+		new GameObject("MFatNpc").AddComponent<Animator>();
+		NPCMovement npc = Walker<NPCMovement>("Npc", -2, 0);
+		NavMeshAgent agent = npc.gameObject.AddComponent<NavMeshAgent>();
+		agent.speed = 5;
+		agent.stoppingDistance = 0.5f;
+		npc.targetPoint1 = new Vector3(2, 0.5f, 0);
+		AIMovement ai = Walker<AIMovement>("FatNpc", 17, 1);
+		agent = ai.gameObject.AddComponent<NavMeshAgent>();
+		agent.speed = 20;
+		agent.stoppingDistance = 0.5f;
+
+		Assert.True(Play.RunUntil(410, () => anim.state == "Walk"));
+		Assert.True(Play.RunUntil(100, () => anim.state == "Idle"));
+		Assert.Equal(1.5f, npc.transform.position.x, 2);
+		GameManager.instance.introduction = false;
+		Assert.True(Play.RunUntil(2000, () => GameManager.instance.getCaught));
+		Assert.Equal(16.5f, ai.transform.position.x, 1);
 	}
 
 	[Fact]
