@@ -1,12 +1,14 @@
 // Starts the game at the splash and plays the host's part: each line typed on standard input is
 // keys held for some frames ("W 20", "S D", one frame by default) and then let go, "wait N" frames, or
-// "click Handler" (a UI button: the public handler of the scene's script that has it). After
+// "click Handler" (a UI button or toggle: the public handler of the scene's script that has it; a
+// toggle named after its handler flips first, as the engine does). After
 // each command one line tells what a player would see. Ends at end of input or when the game quits.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -35,11 +37,15 @@ public static class Program
 		}
 		if (words[0] == "click")
 		{
+			GameObject clicked = words.Length > 1 ? GameObject.Find(words[1]) : null;
+			Toggle toggle = clicked != null ? clicked.GetComponent<Toggle>() : null;
 			foreach (MonoBehaviour script in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
 			{
 				MethodInfo handler = words.Length > 1 ? script.GetType().GetMethod(words[1], Type.EmptyTypes) : null;
 				if (handler != null)
 				{
+					if (toggle != null)
+						toggle.isOn = !toggle.isOn;
 					handler.Invoke(script, null);
 					Engine.Step();
 					return null;

@@ -85,9 +85,9 @@ public static class Scenes
 		options.sfxSlider.gameObject.AddComponent<SFXSliderClass>();
 		options.brightnessSlider = Make<Slider>("BrightnessSlider");
 		options.fullScreenToggle = Make<Toggle>("FullScreen");
-		options.ctrAToggle = Make<Toggle>("ControlA");
+		options.ctrAToggle = Make<Toggle>("ControlASelect");
 		options.ctrAToggle.isOn = true;
-		options.ctrBToggle = Make<Toggle>("ControlB");
+		options.ctrBToggle = Make<Toggle>("ControlBSelect");
 	}
 
 	static void Path(string name, params Vector3[] nodes)

@@ -155,6 +155,23 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ClickingAnOptionsToggleFlipsItBeforeItsHandler()
+	{
+		Play.Load(1);
+		OptionsMenuClass options = Play.Find<OptionsMenuClass>("Options");
+		Program.Command(new[] { "click", "ControlBSelect" });
+		Assert.Equal(2, GlobalManager.instance.controlType);
+		Program.Command(new[] { "click", "ControlASelect" });
+		Assert.Equal(1, GlobalManager.instance.controlType);
+		Program.Command(new[] { "click", "FullScreen" });
+		Assert.True(Screen.fullScreen);
+		Program.Command(new[] { "click", "BGMMute" });
+		Assert.False(options.bgmSlider.interactable);
+		Program.Command(new[] { "click", "BGMMute" });
+		Assert.True(options.bgmSlider.interactable);
+	}
+
+	[Fact]
 	public void PresentationSlidesOnAndBackThenLoadsTheLastLevel()
 	{
 		Play.Load(1);
