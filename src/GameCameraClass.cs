@@ -4,7 +4,7 @@ public class GameCameraClass : MonoBehaviour {
 
 	GameObject cameraGO;
 	int cameraMoveDir;
-	private float tempFloat;
+	private float zoomStep;
 	
 	public Vector2 introLocation;
 	public Vector2 startLocation;
@@ -106,18 +106,18 @@ public class GameCameraClass : MonoBehaviour {
 	
 	public bool CornersOkay()
 	{
-		Vector3 pos3 = Camera.main.WorldToViewportPoint(screenLeft.transform.position);
+		Vector3 leftViewportPos = Camera.main.WorldToViewportPoint(screenLeft.transform.position);
 		
-		if(rect.Contains(pos3))
+		if(rect.Contains(leftViewportPos))
 		{
 			cornerWithIssue = 1;
 			cameraFollow = false;
 			return false;
 		}
 		
-		Vector3 pos4 = Camera.main.WorldToViewportPoint(screenRight.transform.position);
+		Vector3 rightViewportPos = Camera.main.WorldToViewportPoint(screenRight.transform.position);
 		
-		if(rect.Contains(pos4))
+		if(rect.Contains(rightViewportPos))
 		{
 			cornerWithIssue = 2;
 			cameraFollow = false;
@@ -137,18 +137,18 @@ public class GameCameraClass : MonoBehaviour {
 			{
 			if(Input.GetAxis("Triggers2") != 0)
 			{
-				tempFloat = Input.GetAxis("Triggers2") * 0.1f;
+				zoomStep = Input.GetAxis("Triggers2") * 0.1f;
 			}
 			if(Input.GetAxis("Mouse ScrollWheel") != 0)
 			{
-				tempFloat = Input.GetAxis("Mouse ScrollWheel") * 3.0f;
+				zoomStep = Input.GetAxis("Mouse ScrollWheel") * 3.0f;
 			}
 			if(Input.GetAxis("Triggers2") == 0 && Input.GetAxis("Mouse ScrollWheel") == 0)
 			{
-				tempFloat = 0.0f;
+				zoomStep = 0.0f;
 			}
 			
-			cameraGO.GetComponent<Camera>().orthographicSize -= tempFloat;
+			cameraGO.GetComponent<Camera>().orthographicSize -= zoomStep;
 			
 			}
 		

@@ -22,18 +22,18 @@ public class Indicator : MonoBehaviour
 		foreach (GameObject item in objects) 
 		{
 			//get the pos of indicator item by converting it to a screen point
-			Vector3 vector3 = Camera.main.WorldToScreenPoint(new Vector3(item.transform.position.x, item.transform.position.y+2.1f, item.transform.position.z));
+			Vector3 screenPos = Camera.main.WorldToScreenPoint(new Vector3(item.transform.position.x, item.transform.position.y+2.1f, item.transform.position.z));
 			//if indicator is in screen, set it as on screen sprite arrow at new indicator position
-			if(vector3.z > 0 && vector3.x < Screen.width && vector3.x > 0 && vector3.y < Screen.height && vector3.y > 0)
+			if(screenPos.z > 0 && screenPos.x < Screen.width && screenPos.x > 0 && screenPos.y < Screen.height && screenPos.y > 0)
 			{
 				OnScreenSprite.enabled = true;
-				OnScreenSprite.transform.position = new Vector3(vector3.x, vector3.y, vector3.z);
+				OnScreenSprite.transform.position = screenPos;
 				OffScreenSprite.enabled = false;
 			}
 			//otherwise call indicator function on offscreen to force indicator in screen + set it as offscreen arrow sprite
 			else 
 			{
-				PlaceOffscreen(vector3);
+				PlaceOffscreen(screenPos);
 				OnScreenSprite.enabled = false;
 				OffScreenSprite.enabled = true;
 			}
