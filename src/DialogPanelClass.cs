@@ -251,7 +251,7 @@ public class DialogPanelClass : MonoBehaviour
 	// Sets avatar pos, plays off animation for dialog box, stop this coroutine call
 	IEnumerator StopIntro(Vector2 pos) 
 	{
-		GameManager.instance.introPos = new Vector2(pos.x,pos.y);
+		GameManager.instance.introPos = pos;
 		yield return new WaitForSeconds(1f);
 		dialogAnim.Play("DialogPanelOut");		
 		GameManager.instance.inDialog = false;	

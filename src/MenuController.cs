@@ -85,9 +85,7 @@ public class MenuController : MonoBehaviour {
 
         for (int x = 0; x < vertexCount; x++)
         {
-            Vector3 temp = new Vector3();
-
-            temp = new Vector3(currentVertex.x - xTravelling, currentVertex.y, currentVertex.z - zTravelling);
+            Vector3 temp = new Vector3(currentVertex.x - xTravelling, currentVertex.y, currentVertex.z - zTravelling);
 
             temp += gravityUpwardForce * time + 0.5f * gravityDownwardForce * time * time;
             gravityUpwardForce += gravityDownwardForce * time;

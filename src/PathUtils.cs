@@ -11,7 +11,7 @@ public class PathUtils : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		currentCorner = new Vector3 (transform.position.x, transform.position.y, transform.position.z);
+		currentCorner = transform.position;
 
 		agent = this.gameObject.GetComponent <NavMeshAgent>();
 		lineRenderer = this.gameObject.AddComponent <LineRenderer>();
