@@ -5,19 +5,19 @@ public class GlobalManager : MonoBehaviour
     public static GlobalManager Instance;
 
 
-	//// Level/Score-related SceneManagement ////
+	//// Level/Score-related Variables ////
 
 	public string[] levelScore;
 
 
-	//// Collectable-related SceneManagement ////
+	//// Collectable-related Variables ////
 
 	public bool[,] collectables;
 
 
 	
 
-	//// Control Type-related SceneManagement ////
+	//// Control Type-related Variables ////
 	
 	//0 = Click & Click
 	//1 = Slingshot
